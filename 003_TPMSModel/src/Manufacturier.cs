@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace TPMS.Model
 {
@@ -10,6 +11,7 @@ namespace TPMS.Model
         /// Kept apart from the key Id; Vehicule carries a field with this same name.
         /// </summary>
         public int Id_manufacturier { get; set; }
+        [Column("Marque")]
         [StringLength(50)]
         public string Name { get; set; }
     }

@@ -2252,28 +2252,28 @@ namespace TPMS.UI.ViewModels
             {
                 switch (ModelHelper.EnumConvertToCodeEssieu(pression.IdCodeEssieu))
                 {
-                    case StaticData.CodeEssieu.EssieuFront:
+                    case StaticData.CodeEssieu.FRONT:
                         {
                             PressionFront = new PressionWrapper(pression);
                             Pressions.Add(PressionFront);
                             PressionFront.PropertyChanged += PressionWrapper_PropertyChanged;
                             break;
                         }
-                    case StaticData.CodeEssieu.EssieuDrive:
+                    case StaticData.CodeEssieu.DRIVE:
                         {
                             PressionDrive = new PressionWrapper(pression);
                             Pressions.Add(PressionDrive);
                             PressionDrive.PropertyChanged += PressionWrapper_PropertyChanged;
                             break;
                         }
-                    case StaticData.CodeEssieu.EssieuTag:
+                    case StaticData.CodeEssieu.TAG:
                         {
                             PressionTag = new PressionWrapper(pression);
                             Pressions.Add(PressionTag);
                             PressionTag.PropertyChanged += PressionWrapper_PropertyChanged;
                             break;
                         }
-                    case StaticData.CodeEssieu.EssieuSpareTire:
+                    case StaticData.CodeEssieu.SPARE:
                         {
                             PressionSpare = new PressionWrapper(pression);
                             Pressions.Add(PressionSpare);
