@@ -1,0 +1,44 @@
+/*
+ * Calls the ERP web service for one vehicle code and returns the answer as a one-row table whose
+ * columns the import reads by name.
+ */
+using System.Data;
+using TPMS.UI.SapTPMS;
+
+namespace TPMS.UI.SapSOAP
+{
+    public class SAOPSAP
+    {
+        private readonly string _endpointConfigurationName;
+
+        public SAOPSAP(string endpointConfigurationName)
+        {
+            _endpointConfigurationName = endpointConfigurationName;
+        }
+
+        public DataTable getVehicleInfosSAP(string codeVehicule)
+        {
+            string matnr = null, sernr = null, vehtype = null, land1 = null, dkauf = null, aufnr = null, kunnr = null, nrmit = null, tpmstext = null;
+            bool tpms = false;
+            int bdmng = 0, spare = 0, error = 0;
+
+            var client = new SapTPMSSoapClient(_endpointConfigurationName);
+            try
+            {
+                client.getTPMSInfo(codeVehicule, ref matnr, ref sernr, ref vehtype, ref land1, ref tpms, ref dkauf, ref aufnr, ref kunnr, ref bdmng, ref nrmit, ref tpmstext, ref spare, ref error);
+                client.Close();
+            }
+            catch
+            {
+                client.Abort();
+                throw;
+            }
+
+            var table = new DataTable("SAP");
+            foreach (var column in new[] { "CODE_VEHICULE", "VIN", "CODE_MODELE", "PAYS_CLIENT", "OPTION_TPMS", "CODE_COMMAND_ORDER", "CODE_PRODUCTION_ORDER", "CODE_CLIENT", "NB_PNEU", "CODE_PRESSION", "SPARE", "TPMSTEXT", "ERROR" })
+                table.Columns.Add(column);
+            table.Rows.Add(codeVehicule, sernr, matnr, land1, tpms.ToString(), dkauf, aufnr, kunnr, bdmng, nrmit, spare, tpmstext, error);
+            return table;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Contract of the login view model.
+ */
+namespace TPMS.UI.ViewModels
+{
+    public interface ILoginViewModel
+    {
+    }
+}
