@@ -33,6 +33,9 @@ namespace TPMS.DataAccess
             // Without this, Entity Framework would map Pneu to a table named by its plural form
             // and miss the existing singular tables.
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+            // The MySQL provider that the database runs on has no "image" type; longblob holds
+            // the same bytes.
+            modelBuilder.Entity<DTProperty>().Property(p => p.Lvalue).HasColumnType("longblob");
         }
     }
 }
