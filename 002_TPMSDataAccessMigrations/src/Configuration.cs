@@ -9,6 +9,7 @@ namespace TPMS.DataAccess.Migrations
         {
             // Schema changes apply only through explicit migrations, never from model drift alone.
             AutomaticMigrationsEnabled = false;
+            SetSqlGenerator("MySql.Data.MySqlClient", new MariaDbMigrationSqlGenerator());
         }
 
         /// <summary>
