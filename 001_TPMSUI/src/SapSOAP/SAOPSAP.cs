@@ -2,7 +2,11 @@
  * Calls the ERP web service for one vehicle code and returns the answer as a one-row table whose
  * columns the import reads by name.
  */
+using System.Configuration;
 using System.Data;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
 using TPMS.UI.SapTPMS;
 
 namespace TPMS.UI.SapSOAP
@@ -22,7 +26,12 @@ namespace TPMS.UI.SapSOAP
             bool tpms = false;
             int bdmng = 0, spare = 0, error = 0;
 
-            var client = new SapTPMSSoapClient(_endpointConfigurationName);
+            // The named endpoint's address comes from App.config and the client is built over
+            // basicHttpBinding: Mono's own endpoint lookup loads every type of this program,
+            // which fails on its WPF types.
+            var endpoint = ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints
+                .Cast<ChannelEndpointElement>().Single(e => e.Name == _endpointConfigurationName);
+            var client = new SapTPMSSoapClient(new BasicHttpBinding(), new EndpointAddress(endpoint.Address));
             try
             {
                 client.getTPMSInfo(codeVehicule, ref matnr, ref sernr, ref vehtype, ref land1, ref tpms, ref dkauf, ref aufnr, ref kunnr, ref bdmng, ref nrmit, ref tpmstext, ref spare, ref error);

@@ -207,13 +207,13 @@ namespace TPMS.UI.Data.Repositories
                         {
                             for (; i < vehicule.NbPneu + 2; i++)
                             {
-                                string strIdcodeEssieu = newData != null ? pneusTable6[i][0].ToString() : string.Empty;
+                                string strIdcodeEssieu = pneusTable6[i][0].ToString();
                                 int seqValue = pneusTable6[i][1];
 
                                 Pneu p = context.Pneus.Where(s => s.NbPneu == vehicule.NbPneu && s.IdCodeEssieu == strIdcodeEssieu && s.Sequence == seqValue && s.NbRemplacement == vehicule.NbRemplacement).FirstOrDefault();
                                 Valve item = new Valve()
                                 {
-                                    NoSerie = newData[i].ToString(),
+                                    NoSerie = (newData != null) ? newData[i].ToString() : string.Empty,
                                     UpdatedBy = WindowsIdentity.GetCurrent().Name,
                                     UpdatedDate = DateTime.Now,
                                     Vehicule = v,
