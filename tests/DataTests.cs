@@ -21,11 +21,6 @@ namespace TPMS.Tests
             _database = database;
         }
 
-        private static Pression NewPression(int vehiculeId, string codeEssieu, int psi)
-        {
-            return new Pression { VehiculeId = vehiculeId, IdCodeEssieu = codeEssieu, PressionPsi = psi, TypeEssieuId = 3, UpdatedBy = "test", UpdatedDateTime = DateTime.Now };
-        }
-
         private static object[] SensorData(string prefix, int psi)
         {
             return Enumerable.Range(0, 9).Select(i => (object)(prefix + i))
@@ -48,7 +43,7 @@ namespace TPMS.Tests
                 pneuId = context.Pneus.First(p => p.NbPneu == 8 && p.Sequence == 80).Id;
             var vehicule = DatabaseFixture.NewVehicule("GR1");
             vehicule.Valves.Add(new Valve { NoSerie = "123", PneuId = pneuId, UpdatedBy = "test", UpdatedDate = DateTime.Now });
-            vehicule.Pressions.Add(NewPression(0, "1", 110));
+            vehicule.Pressions.Add(DatabaseFixture.NewPression(0, "1", 110));
             vehicule.TransferHistories.Add(new TransferHistory { CodeTransfertId = 1, Valeur = "VINGR1", TransferDateTime = DateTime.Now });
 
             var repository = new VehiculeRepository(new TPMSDbContext());
@@ -129,8 +124,8 @@ namespace TPMS.Tests
         {
             var saved = _lookup.SaveVehicule(DatabaseFixture.NewVehicule("PR1"));
 
-            _lookup.SavePressures(new[] { NewPression(saved.Id, "1", 50), NewPression(saved.Id, "2", 55) }.ToList());
-            _lookup.SavePressures(new[] { NewPression(saved.Id, "1", 60) }.ToList());
+            _lookup.SavePressures(new[] { DatabaseFixture.NewPression(saved.Id, "1", 50), DatabaseFixture.NewPression(saved.Id, "2", 55) }.ToList());
+            _lookup.SavePressures(new[] { DatabaseFixture.NewPression(saved.Id, "1", 60) }.ToList());
 
             Assert.Equal(new[] { 60, 55 }, (await Load(saved.Id)).Pressions.OrderBy(p => p.IdCodeEssieu).Select(p => p.PressionPsi));
         }

@@ -42,6 +42,11 @@ namespace TPMS.Tests
             };
         }
 
+        public static Pression NewPression(int vehiculeId, string codeEssieu, int psi)
+        {
+            return new Pression { VehiculeId = vehiculeId, IdCodeEssieu = codeEssieu, PressionPsi = psi, TypeEssieuId = 3, UpdatedBy = "test", UpdatedDateTime = DateTime.Now };
+        }
+
         private static string Script(string name)
         {
             return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sql", name));

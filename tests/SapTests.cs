@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -57,11 +56,8 @@ namespace TPMS.Tests
 
             Vehicule saved = lookup.SaveVehicule(vehicule);
             repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(vehicule), saved, null, false);
-            lookup.SavePressures(Enumerable.Range(0, 4).Select(i => new Pression
-            {
-                IdCodeEssieu = (i + 1).ToString(), PressionPsi = Convert.ToInt32(tables[i].Rows[0][0]), UpdatedDateTime = DateTime.Now,
-                UpdatedBy = "test", VehiculeId = saved.Id, TypeEssieuId = 3
-            }).ToList());
+            lookup.SavePressures(Enumerable.Range(0, 4)
+                .Select(i => DatabaseFixture.NewPression(saved.Id, (i + 1).ToString(), Convert.ToInt32(tables[i].Rows[0][0]))).ToList());
 
             Vehicule loaded = await repository.GetByIdAsync(saved.Id);
             Assert.Equal(8, loaded.Valves.Count(v => v.NoSerie == "" && v.Pneu.NbPneu == 6));

@@ -319,9 +319,10 @@ namespace TPMS.UI.Data.Repositories
                         // existing data Update the values
                         i = 0;
                         // Serials are assigned by position in the valve collection in the order
-                        // the valves were stored, a spare added above last: positions 0–7 take newData[0] to [7], and position 8 takes
-                        // newData[8] only while the spare flag is set. Example: with 9 valves and
-                        // hasSpareTire false, the ninth valve keeps its previous serial.
+                        // the valves were stored, a spare added above last: positions 0–7 take
+                        // newData[0] to [7], and position 8 takes newData[8] only while the spare
+                        // flag is set. Example: with 9 valves and hasSpareTire false, the ninth
+                        // valve keeps its previous serial.
                         foreach (Valve item in v.Valves.OrderBy(e => e.Id == 0).ThenBy(e => e.Id))
                         {
                             if (i < 8) // for 6 or 8 wheels vehicles
@@ -389,8 +390,8 @@ namespace TPMS.UI.Data.Repositories
 
                             j = 9;   // starting index of the pressures
 
-                            // Existing pressures are overwritten in the order they were stored from
-                            // newData[9] upward, so four rows take indices 9, 10, 11 and 12; no
+                            // Existing pressures are overwritten in the order they were stored,
+                            // from newData[9] upward, so four rows take indices 9, 10, 11 and 12; no
                             // row is added or removed, and a spare added on this call gets no
                             // axle-4 pressure if only three rows exist.
                             foreach (Pression item in v.Pressions.OrderBy(e => e.Id))
