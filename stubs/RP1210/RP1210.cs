@@ -41,8 +41,8 @@ namespace rp1210
             { 0xF190, Encoding.ASCII.GetBytes("2M93JMHA5KW000101") },                // VIN
             { 0xDE07, Enumerable.Repeat((byte)0xFF, 56).ToArray() },               // sensor IDs by location
             { 0xDE08, new byte[] { 0x01, 0x7B, 0x01, 0x59, 0x01, 0x36, 0, 0, 0x01, 0x7B } }, // placard pressures, 2 kPa units
-            { 0xDE09, new byte[] { 0x00, 0x03 } },                                  // axle setup
-            { 0xDE02, new byte[] { 0x00, 0x01 } },                                  // spare setup
+            { 0xDE09, new byte[] { 0x01, 0x01 } },                                  // spare tyre: first byte 1 if yes
+            { 0xDE02, new byte[] { 0x00, 0x01 } },                                  // tyre positions: second byte 1 for dual tyres
             { 0xDE0A, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF } },                      // spare sensor ID
         };
         private static readonly Random Random = new Random();
@@ -51,7 +51,7 @@ namespace rp1210
         static rp1210driver()
         {
             foreach (ushort did in new ushort[] { 0xA506, 0xA508, 0xA509, 0xA50A, 0xA50B, 0xA50D, 0xA50E })
-                Values[did] = new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 90 };      // battery level, percent
+                Values[did] = new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 9 };       // battery level, tens of percent
         }
 
         public void CANConnectVOCOMII(int deviceId, string protocol, string dllName, int a, int b, int c, bool d, byte[] driverData, out Thread DataPoller)

@@ -10,5 +10,11 @@ namespace TPMS.UI.Wrapper
         public ValveWrapper(Valve model) : base(model)
         {
         }
+
+        public string NoSerie
+        {
+            get { return GetValue<string>(); }
+            set { SetValue(value); }
+        }
     }
 }
