@@ -40,7 +40,10 @@ namespace TPMS.Tests
 
             int pneuId;
             using (var context = new TPMSDbContext())
+            {
                 pneuId = context.Pneus.First(p => p.NbPneu == 8 && p.Sequence == 80).Id;
+                Assert.Equal("Manufacturier 2", context.Manufacturiers.Single(m => m.Id_manufacturier == 2).Name);
+            }
             var vehicule = DatabaseFixture.NewVehicule("GR1");
             vehicule.Valves.Add(new Valve { NoSerie = "123", PneuId = pneuId, UpdatedBy = "test", UpdatedDate = DateTime.Now });
             vehicule.Pressions.Add(DatabaseFixture.NewPression(0, "1", 110));
