@@ -664,67 +664,78 @@ namespace TPMS.UI.ViewModels
         /// Fetches axle pressures for Vehicule.CodeVehicule from the ERP SOAP client, saves them
         /// through the lookup service and copies them into the bound fields. The TPMSTEXT column of
         /// the first row is parsed into a collection of tables. The first cell of each table holds
-        /// one pressure, in the order front, drive, tag, spare.
+        /// one pressure, in the order front, drive, tag, spare. A failure of the service or of the
+        /// parsing is shown as a message box and hides the progress indicator.
         /// </summary>
         private void ThreadGetUpdatePresuresFromSAP()
         {
-            ProgressPush = Visibility.Visible;
-
-            SendDataStatus = 10;
-            SAOPSAP sap = new SAOPSAP("SapTPMSSoap");
-            System.Data.DataTable dt = sap.getVehicleInfosSAP(Vehicule.CodeVehicule);
-            string UserName = WindowsIdentity.GetCurrent().Name;
-
-            // Only the first returned row is used; an empty result table makes this indexer throw.
-            DataRow dr = dt.Rows[0];
-            string xml = dr["TPMSTEXT"].ToString();
-            DataTableCollection datatable_result = Tools.StringToDataTableCollection(dr["TPMSTEXT"].ToString());
-            SendDataStatus = 50;
-            // READ PRESSIONS FRONT,DRIVE, TAG, SPARE
-            if (Vehicule != null && datatable_result != null)
+            try
             {
-                // All four tables are required, and tables 0 to 3 map to axle codes "1" to "4",
-                // the codes InitializeVehiculePressions switches on. With fewer than four tables
-                // nothing is saved or shown, and ProgressPush is left visible.
-                if (datatable_result.Count > 3)
+                ProgressPush = Visibility.Visible;
+
+                SendDataStatus = 10;
+                SAOPSAP sap = new SAOPSAP("SapTPMSSoap");
+                System.Data.DataTable dt = sap.getVehicleInfosSAP(Vehicule.CodeVehicule);
+                string UserName = WindowsIdentity.GetCurrent().Name;
+
+                // Only the first returned row is used; an empty result table makes this indexer
+                // throw into the catch below.
+                DataRow dr = dt.Rows[0];
+                string xml = dr["TPMSTEXT"].ToString();
+                DataTableCollection datatable_result = Tools.StringToDataTableCollection(dr["TPMSTEXT"].ToString());
+                SendDataStatus = 50;
+                // READ PRESSIONS FRONT,DRIVE, TAG, SPARE
+                if (Vehicule != null && datatable_result != null)
                 {
-                    // Convert.ToInt32 accepts a numeric cell or numeric text; anything else
-                    // throws. Drive gets TypeEssieuId 2, and the other three get 3.
-                    Pression PressionFrontObj = new Pression { IdCodeEssieu = "1", PressionPsi = Convert.ToInt32(datatable_result[0].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
-                    Pression PressionDriveObj = new Pression { IdCodeEssieu = "2", PressionPsi = Convert.ToInt32(datatable_result[1].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 2 };
-                    Pression PressionTagObj = new Pression { IdCodeEssieu = "3", PressionPsi = Convert.ToInt32(datatable_result[2].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
-                    Pression PressionSpareObj = new Pression { IdCodeEssieu = "4", PressionPsi = Convert.ToInt32(datatable_result[3].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
-                    List<Pression> lp = new List<Pression>();
-                    lp.Add(PressionFrontObj);
-                    lp.Add(PressionDriveObj);
-                    lp.Add(PressionTagObj);
-                    lp.Add(PressionSpareObj);
-                    // SAVE DATA FROM SAP TO DBB
-                    SendDataStatus = 70;
-
-                    // The pressures are persisted before the bound values change, so if
-                    // SavePressures throws, the screen keeps showing the previous values.
-                    _lookupDataService.SavePressures(lp);
-
-                    // UPDATE VEHICULE WRAPPER
-                    if (Vehicule != null && datatable_result != null)
+                    // All four tables are required, and tables 0 to 3 map to axle codes "1" to "4",
+                    // the codes InitializeVehiculePressions switches on. With fewer than four tables
+                    // nothing is saved or shown, and ProgressPush is left visible.
+                    if (datatable_result.Count > 3)
                     {
-                        if (datatable_result.Count > 3)
-                        {
-                            // The model's Pressions collection is replaced by the new list. The
-                            // bound fields take entries 0 to 3, which are front, drive, tag and
-                            // spare by the order the list was built above.
-                            Vehicule.Pressions = lp;
-                            Pressure1 = lp[0].PressionPsi;
-                            Pressure2 = lp[1].PressionPsi;
-                            Pressure3 = lp[2].PressionPsi;
-                            PressureSpare = lp[3].PressionPsi;
-                        }
-                    }
-                    SendDataStatus = 100;
+                        // Convert.ToInt32 accepts a numeric cell or numeric text; anything else
+                        // throws into the catch below. Drive gets TypeEssieuId 2, and the other
+                        // three get 3.
+                        Pression PressionFrontObj = new Pression { IdCodeEssieu = "1", PressionPsi = Convert.ToInt32(datatable_result[0].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
+                        Pression PressionDriveObj = new Pression { IdCodeEssieu = "2", PressionPsi = Convert.ToInt32(datatable_result[1].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 2 };
+                        Pression PressionTagObj = new Pression { IdCodeEssieu = "3", PressionPsi = Convert.ToInt32(datatable_result[2].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
+                        Pression PressionSpareObj = new Pression { IdCodeEssieu = "4", PressionPsi = Convert.ToInt32(datatable_result[3].Rows[0][0]), UpdatedDateTime = DateTime.Now, UpdatedBy = WindowsIdentity.GetCurrent().Name, VehiculeId = Vehicule.Id, TypeEssieuId = 3 };
+                        List<Pression> lp = new List<Pression>();
+                        lp.Add(PressionFrontObj);
+                        lp.Add(PressionDriveObj);
+                        lp.Add(PressionTagObj);
+                        lp.Add(PressionSpareObj);
+                        // SAVE DATA FROM SAP TO DBB
+                        SendDataStatus = 70;
 
-                    ProgressPush = Visibility.Hidden;
+                        // The pressures are persisted before the bound values change, so if
+                        // SavePressures throws, the screen keeps showing the previous values.
+                        _lookupDataService.SavePressures(lp);
+
+                        // UPDATE VEHICULE WRAPPER
+                        if (Vehicule != null && datatable_result != null)
+                        {
+                            if (datatable_result.Count > 3)
+                            {
+                                // The model's Pressions collection is replaced by the new list. The
+                                // bound fields take entries 0 to 3, which are front, drive, tag and
+                                // spare by the order the list was built above.
+                                Vehicule.Pressions = lp;
+                                Pressure1 = lp[0].PressionPsi;
+                                Pressure2 = lp[1].PressionPsi;
+                                Pressure3 = lp[2].PressionPsi;
+                                PressureSpare = lp[3].PressionPsi;
+                            }
+                        }
+                        SendDataStatus = 100;
+
+                        ProgressPush = Visibility.Hidden;
+                    }
                 }
+            }
+            catch (Exception msgEx)
+            {
+                ProgressPush = Visibility.Hidden;
+                System.Windows.MessageBox.Show(msgEx.Message);
             }
         }
         /// <summary>
