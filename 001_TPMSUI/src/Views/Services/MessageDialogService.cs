@@ -13,7 +13,7 @@ namespace TPMS.UI.Views.Services
         {
             var result =
                 MessageBox.Show(text, title,
-                MessageBoxButton.OK);
+                MessageBoxButton.OKCancel);
             return result == MessageBoxResult.OK ? MessageDialogResult.OK : MessageDialogResult.Cancel;
         }
     }
