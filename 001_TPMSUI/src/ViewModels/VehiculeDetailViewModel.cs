@@ -874,8 +874,9 @@ namespace TPMS.UI.ViewModels
             // read offsets 28 and 32. This matches the push, which always writes 0xFFFFFFFF into
             // that slot.
             int index = 0;
-            // Read Valves from vehicule
-            Valves.Clear();
+            // Read Valves from vehicule. Valves is bound to the view, so it is changed on the
+            // dispatcher's thread, not on this worker thread.
+            System.Windows.Application.Current.Dispatcher.Invoke(() => Valves.Clear());
             foreach (Valve valve in Vehicule.Valves)
             {
                 if (Valves.Count < 8)
@@ -895,7 +896,7 @@ namespace TPMS.UI.ViewModels
                         valve.NoSerie = BitConverter.ToInt32(buffer4, 0) != -1 ? BitConverter.ToInt32(buffer4, 0).ToString() : string.Empty;
 
                     ValveWrapper vw = new ValveWrapper(valve);
-                    Valves.Add(vw);
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => Valves.Add(vw));
                     // Subscribing makes later edits of this sensor feed HasChanges and the save
                     // command.
                     vw.PropertyChanged += ValveWrapper_PropertyChanged;
@@ -1114,7 +1115,7 @@ namespace TPMS.UI.ViewModels
                     if (BitConverter.ToUInt32(spare_ID_setup_status_Current, 0) != 0xFFFFFFFF)
                         HasSpareTire = true;
                 }
-                Valves.Add(new ValveWrapper(Vehicule.Valves.ToList()[8]));
+                System.Windows.Application.Current.Dispatcher.Invoke(() => Valves.Add(new ValveWrapper(Vehicule.Valves.ToList()[8])));
             }
         }
         /// <summary>
