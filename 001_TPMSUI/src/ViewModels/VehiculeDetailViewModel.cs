@@ -138,9 +138,10 @@ namespace TPMS.UI.ViewModels
         /// <summary>
         /// VIN as typed or read. The read flow fills it from the unit, and the push compares it
         /// with the unit's VIN and, on confirmation, UpdateVIN writes it. This property, not
-        /// Vehicule.Vin, is the source for both.
+        /// Vehicule.Vin, is the source for both. It starts empty, as the form's box does, so a push
+        /// before any read or typed VIN compares an empty VIN, and UpdateVIN sends nothing.
         /// </summary>
-        private string _VehiculeVin;
+        private string _VehiculeVin = string.Empty;
         private string _TxtSimple;
         private string _TxtSubmit;
         private string _TxtGet;
