@@ -1178,11 +1178,13 @@ namespace TPMS.UI.ViewModels
         /// <summary>
         /// Write sequence, in this order: copy the form values into the model, connect and unlock,
         /// compare VINs, program the axle layout, send the 60-byte sensor table, set the spare
-        /// flag, send the spare ID, then the pressures. Any exception reaching the outer catch is
-        /// shown as a message box.
+        /// flag, send the spare ID, then the pressures. Any exception reaching the outer catch stops
+        /// the poller and closes the connection if one was opened, resets the progress and is shown
+        /// as a message box.
         /// </summary>
         private void ThreadPushDataToVehucule(object[] id_manufacturier)
         {
+            rp1210driver CANDriver = null;
             try
             {
                 // Runs first, so everything written below comes from Vehicule and the Pressure
@@ -1191,7 +1193,7 @@ namespace TPMS.UI.ViewModels
                 byte[] seed;
                 // OpenConnetion does not start DataPoller; it is started only after the connection
                 // check.
-                rp1210driver CANDriver = OpenConnetion();
+                CANDriver = OpenConnetion();
                 if (!CANDriver.CANConnected)
                 {
                     rp1210driver.IsOn = false;
@@ -1462,6 +1464,7 @@ namespace TPMS.UI.ViewModels
                     System.Windows.MessageBox.Show("Données saisies invalides!");
                     WaitMessage = "";
                     SendDataStatus = 0;
+                    ProgressPush = Visibility.Hidden;
                     DataPoller.Abort();
                     CANDriver.CANDisconnect();
                     return;
@@ -1502,6 +1505,14 @@ namespace TPMS.UI.ViewModels
             }
             catch (Exception msgEx)
             {
+                if (CANDriver != null)
+                {
+                    DataPoller.Abort();
+                    CANDriver.CANDisconnect();
+                }
+                WaitMessage = "";
+                SendDataStatus = 0;
+                ProgressPush = Visibility.Hidden;
                 System.Windows.MessageBox.Show(msgEx.Message);
             }
         }
