@@ -50,7 +50,7 @@ namespace rp1210
 
         static rp1210driver()
         {
-            foreach (ushort did in new ushort[] { 0xA506, 0xA508, 0xA509, 0xA50A, 0xA50B, 0xA50D, 0xA50E })
+            foreach (ushort did in new ushort[] { 0xA506, 0xA507, 0xA508, 0xA509, 0xA50A, 0xA50B, 0xA50D, 0xA50E })
                 Values[did] = new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 9 };       // battery level, tens of percent
         }
 

@@ -2010,6 +2010,9 @@ namespace TPMS.UI.ViewModels
                         }
                         if (frameAsString.Contains("62-A5-07"))
                         {
+                            byte[] pattern = new byte[] { 0x62, 0xA5, 0x07 };
+                            List<int> ls = Tools.IndexOfSequence(frame, pattern, 0);
+                            returnValue = new byte[] { frame[ls[0] + 11], frame[ls[0] + 12] };
                         }
                         // PR_RSP_BA_FL_BA_LEV
                         if (frameAsString.Contains("62-A5-08"))
