@@ -56,8 +56,9 @@ namespace TPMS.UI.ViewModels
         private bool _HasSpareTire;
         /// <summary>
         /// Bound enable flag for the device buttons, stored in _SaveIsEnabled. The read flow clears
-        /// it while its thread runs and sets it back at the end. InitializeVehicule clears it and
-        /// then sets it again once the screen is reset.
+        /// it while its thread runs and sets it back at the end, or at once when the adapter does
+        /// not connect. InitializeVehicule clears it and then sets it again once the screen is
+        /// reset.
         /// </summary>
         public bool PushIsEnabled
         {
@@ -794,8 +795,8 @@ namespace TPMS.UI.ViewModels
         /// Reads the unit's current setup into the form. Requests are sent one at a time, each
         /// followed by a fixed sleep, and each reply is taken from the log by
         /// GetRWU_ID_LocationFromLog or GetReturnValueFromLog. The sleeps are what keep one reply
-        /// from being read in place of the next. On a failed connection the method returns before
-        /// starting the poller.
+        /// from being read in place of the next. On a failed connection the method re-enables the
+        /// device buttons and returns before starting the poller.
         /// </summary>
         private void ThreadGetDataFromVehucule()
         {
@@ -812,6 +813,7 @@ namespace TPMS.UI.ViewModels
                 System.Windows.MessageBox.Show(Properties.Resources.VOCOM_NO_CONNECTED);
                 WaitMessage = "";
                 ProgressPush = Visibility.Hidden;
+                PushIsEnabled = true;
                 return;
             }
             // The poller is marked background so it cannot keep the process alive. It is started
