@@ -645,8 +645,8 @@ namespace TPMS.UI.ViewModels
             TxtSimple = language == 1 ? "Pneus simples" : "Single tires";
             TxtSubmit = language == 1 ? "Soumettre->ECU" : "Submit->ECU";
             TxtGet = language == 1 ? "Lire les paramètres de ECU" : "Read parameters from ECU";
-            TxtSpare = language == 1 ? "Rechange" : "Sapre";
-            Txtpressures = language == 1 ? "Configuration des pressions par axes" : "With spare tire";
+            TxtSpare = language == 1 ? "Rechange" : "Spare";
+            Txtpressures = language == 1 ? "Configuration des pressions par axes" : "Pressure configuration by axle";
             TxtSensors = language == 1 ? "Capteurs" : "Sensors";
             TxtSave = language == 1 ? "Enregistrer" : "Save";
             TxtWithSpareTire = language == 1 ? "Avec pneu de rechange" : "With spare tire";
@@ -1218,7 +1218,7 @@ namespace TPMS.UI.ViewModels
                     // again before UpdateVIN.
                     DataPoller.Abort();
                     CANDriver.CANDisconnect();
-                    DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(LanguageItem == 1 ? Properties.Resources.VINValidationMessage : Properties.Resources.VINValidationMessageEN + rawResponceVehVIN, Properties.Resources.Alert, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+                    DialogResult dialogResult = System.Windows.Forms.MessageBox.Show((LanguageItem == 1 ? Properties.Resources.VINValidationMessage : Properties.Resources.VINValidationMessageEN) + rawResponceVehVIN, Properties.Resources.Alert, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     if (dialogResult == DialogResult.Yes)
                     {
                         CANDriver = OpenConnetion();
