@@ -376,7 +376,7 @@ namespace TPMS.UI.Data.Repositories
                                 Pression p4 = new Pression()
                                 {
                                     IdCodeEssieu = "4",
-                                    PressionPsi = Convert.ToInt32(newData[12].ToString()),
+                                    PressionPsi = (newData != null) ? Convert.ToInt32(newData[12].ToString()) : 0,
                                     UpdatedDateTime = DateTime.Now,
                                     UpdatedBy = WindowsIdentity.GetCurrent().Name,
                                     VehiculeId = v.Id,
