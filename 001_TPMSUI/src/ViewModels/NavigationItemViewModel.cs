@@ -26,9 +26,6 @@ namespace TPMS.UI.ViewModels
             _detailViewModelName = detailViewModelName;
             OpenDetailViewCommand = new DelegateCommand(OnOpenDetailViewExecute);
             ProgressBarCommand = new DelegateCommand(ProgressBarExecute);
-            // Because the event is published in the constructor, every new entry opens its detail
-            // at once, including entries added after a save or an import.
-            OnOpenDetailViewExecute();
         }
 
         private void ProgressBarExecute()

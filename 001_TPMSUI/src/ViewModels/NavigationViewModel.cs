@@ -166,9 +166,8 @@ namespace TPMS.UI.ViewModels
 
             if (savedVehicule != null)
             {
-                // The new entry publishes OpenDetailViewEvent from its constructor, so the
-                // imported vehicle opens at once. When the save returns null, no entry is added
-                // and the status text stays.
+                // The imported vehicle is added to the list; selecting it opens its detail. When
+                // the save returns null, no entry is added and the status text stays.
                 Vehicules.Add(new NavigationItemViewModel(savedVehicule.Id, savedVehicule.CodeVehicule + " " + savedVehicule.CodeModel
                     , nameof(VehiculeDetailViewModel), _eventAggregator));
                 ConnectionState = string.Empty;
@@ -212,8 +211,7 @@ namespace TPMS.UI.ViewModels
             {
                 case nameof(VehiculeDetailViewModel):
                     var existingItem = Vehicules.SingleOrDefault(v => v.Id == args.Id);
-                    // An unknown id adds a new entry, which opens its detail at once through its
-                    // constructor. A known id only renames the existing entry.
+                    // An unknown id adds a new entry; a known id only renames the existing entry.
                     if (existingItem == null)
                     {
                           Vehicules.Add(new NavigationItemViewModel(args.Id, args.DisplayMember
