@@ -32,7 +32,7 @@ namespace TPMS.Tests
         [Fact]
         public void KnownCodeComesBackWithPressureTablesUnknownWithError()
         {
-            DataRow row = new SAOPSAP("SapTPMSSoap").getVehicleInfosSAP("A10001").Rows[0];
+            DataRow row = new SapClient("SapTPMSSoap").getVehicleInfosSAP("A10001").Rows[0];
             Assert.Equal("0", row["ERROR"]);
             Assert.Equal("2M93JMHA5KW000101", row["VIN"]);
             Assert.Equal("COACH-45", row["CODE_MODELE"]);
@@ -42,13 +42,13 @@ namespace TPMS.Tests
             DataTableCollection tables = Tools.StringToDataTableCollection(row["TPMSTEXT"].ToString());
             Assert.Equal(new[] { "110", "100", "90", "110" }, tables.Cast<DataTable>().Select(t => t.Rows[0][0].ToString()));
 
-            Assert.Equal("1", new SAOPSAP("SapTPMSSoap").getVehicleInfosSAP("Z99999").Rows[0]["ERROR"]);
+            Assert.Equal("1", new SapClient("SapTPMSSoap").getVehicleInfosSAP("Z99999").Rows[0]["ERROR"]);
         }
 
         [Fact]
         public async Task ImportStoresSixTyreVehiculeWithItsFourPressures()
         {
-            DataRow row = new SAOPSAP("SapTPMSSoap").getVehicleInfosSAP("A10002").Rows[0];
+            DataRow row = new SapClient("SapTPMSSoap").getVehicleInfosSAP("A10002").Rows[0];
             DataTableCollection tables = Tools.StringToDataTableCollection(row["TPMSTEXT"].ToString());
             var vehicule = DatabaseFixture.NewVehicule(row["CODE_VEHICULE"].ToString(), Convert.ToInt16(row["NB_PNEU"]), Convert.ToInt16(row["SPARE"]));
             var lookup = new LookupDataService(() => new TPMSDbContext());

@@ -98,7 +98,7 @@ namespace TPMS.UI.ViewModels
                 return;
             }
 
-            var sapClient = new SAOPSAP("SapTPMSSoap");
+            var sapClient = new SapClient("SapTPMSSoap");
             // The parameter is converted to text and upper-cased, so an input of "ab12" reaches
             // the service as "AB12".
             DataTable infos = sapClient.getVehicleInfosSAP(code_vehicule.ToString().ToUpper());

@@ -676,7 +676,7 @@ namespace TPMS.UI.ViewModels
                 ProgressPush = Visibility.Visible;
 
                 SendDataStatus = 10;
-                SAOPSAP sap = new SAOPSAP("SapTPMSSoap");
+                SapClient sap = new SapClient("SapTPMSSoap");
                 System.Data.DataTable dt = sap.getVehicleInfosSAP(Vehicule.CodeVehicule);
                 string UserName = WindowsIdentity.GetCurrent().Name;
 

@@ -11,11 +11,11 @@ using TPMS.UI.SapTPMS;
 
 namespace TPMS.UI.SapSOAP
 {
-    public class SAOPSAP
+    public class SapClient
     {
         private readonly string _endpointConfigurationName;
 
-        public SAOPSAP(string endpointConfigurationName)
+        public SapClient(string endpointConfigurationName)
         {
             _endpointConfigurationName = endpointConfigurationName;
         }
