@@ -67,13 +67,13 @@ namespace TPMS.Tests
             var saved = _lookup.SaveVehicule(DatabaseFixture.NewVehicule("US1"));
             var repository = new VehiculeRepository(new TPMSDbContext());
 
-            Assert.True(repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(saved), saved, SensorData("S", 100), true));
+            Assert.True(repository.UpdateSensorsIDAndPressures(new VehiculeWrapper(saved), saved, SensorData("S", 100), true));
             var first = await Load(saved.Id);
             Assert.Equal(Enumerable.Range(0, 9).Select(i => "S" + i), first.Valves.OrderBy(v => v.Id).Select(v => v.NoSerie));
             Assert.Equal(90, first.Valves.OrderBy(v => v.Id).Last().Pneu.Sequence);
             Assert.Equal(new[] { 100, 101, 102, 103 }, first.Pressions.OrderBy(p => p.IdCodeEssieu).Select(p => p.PressionPsi));
 
-            repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(first), first, SensorData("T", 200), true);
+            repository.UpdateSensorsIDAndPressures(new VehiculeWrapper(first), first, SensorData("T", 200), true);
             var second = await Load(saved.Id);
             Assert.Equal(first.Valves.Select(v => v.Id).OrderBy(id => id), second.Valves.Select(v => v.Id).OrderBy(id => id));
             Assert.Equal(Enumerable.Range(0, 9).Select(i => "T" + i), second.Valves.OrderBy(v => v.Id).Select(v => v.NoSerie));
@@ -86,12 +86,12 @@ namespace TPMS.Tests
             var saved = _lookup.SaveVehicule(DatabaseFixture.NewVehicule("US2", 8, 0));
             var repository = new VehiculeRepository(new TPMSDbContext());
 
-            repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(saved), saved, SensorData("S", 100), false);
+            repository.UpdateSensorsIDAndPressures(new VehiculeWrapper(saved), saved, SensorData("S", 100), false);
             var first = await Load(saved.Id);
             Assert.Equal(8, first.Valves.Count);
             Assert.Equal(3, first.Pressions.Count);
 
-            repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(first), first, SensorData("T", 200), true);
+            repository.UpdateSensorsIDAndPressures(new VehiculeWrapper(first), first, SensorData("T", 200), true);
             var second = await Load(saved.Id);
             Assert.Equal(1, second.NbRemplacement);
             Assert.Equal("T8", second.Valves.OrderBy(v => v.Id).Last().NoSerie);

@@ -55,7 +55,7 @@ namespace TPMS.Tests
             var repository = new VehiculeRepository(new TPMSDbContext());
 
             Vehicule saved = lookup.SaveVehicule(vehicule);
-            repository.UpdateSensorsIDAndPresures(new VehiculeWrapper(vehicule), saved, null, false);
+            repository.UpdateSensorsIDAndPressures(new VehiculeWrapper(vehicule), saved, null, false);
             lookup.SavePressures(Enumerable.Range(0, 4)
                 .Select(i => DatabaseFixture.NewPression(saved.Id, (i + 1).ToString(), Convert.ToInt32(tables[i].Rows[0][0]))).ToList());
 

@@ -146,7 +146,7 @@ namespace TPMS.UI.ViewModels
             Vehicule savedVehicule = _lookupDataService.SaveVehicule(vehicule);
             // The repository receives both the wrapped unsaved vehicle and the save result, and it
             // is called even when the save returned null.
-            _tpmsRepository.UpdateSensorsIDAndPresures(new VehiculeWrapper(vehicule), savedVehicule, null, false);
+            _tpmsRepository.UpdateSensorsIDAndPressures(new VehiculeWrapper(vehicule), savedVehicule, null, false);
 
             // Pressures are stored only when the vehicle was saved and more than three tables came
             // back. Tables after the fourth are ignored.

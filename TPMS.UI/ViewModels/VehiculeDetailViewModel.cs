@@ -71,8 +71,8 @@ namespace TPMS.UI.ViewModels
         }
         /// <summary>
         /// Spare-tire checkbox state. InitializeVehicule sets it from the stored pressures, and
-        /// ReadSpareTyreID may set it from the unit. AddRomoveSpareTire turns it into
-        /// HaveSpareVisible, which is what UpdateSensorsIDVehucule later uses to decide
+        /// ReadSpareTyreID may set it from the unit. AddRemoveSpareTire turns it into
+        /// HaveSpareVisible, which is what UpdateSensorsIDVehicule later uses to decide
         /// NbRemplacement.
         /// </summary>
         public bool HasSpareTire
@@ -86,7 +86,7 @@ namespace TPMS.UI.ViewModels
         }
         /// <summary>
         /// Edit lock for the ID and pressure fields. It is false after InitializeVehicule and after
-        /// UpdateSensorsIDVehucule, and true only after OpenEditArea.
+        /// UpdateSensorsIDVehicule, and true only after OpenEditArea.
         /// </summary>
         public bool textEnabled
         {
@@ -175,7 +175,7 @@ namespace TPMS.UI.ViewModels
         private bool _IsSimpleTire;
         /// <summary>
         /// Read-flow thread, kept in a field so the thread can abort itself at the end.
-        /// GetUpdatePresuresFromSAP and PushDataToVehucule declare locals with the same name, so
+        /// GetUpdatePressuresFromSAP and PushDataToVehicule declare locals with the same name, so
         /// their threads are not stored here.
         /// </summary>
         private Thread myNewThread;
@@ -248,7 +248,7 @@ namespace TPMS.UI.ViewModels
         }
         /// <summary>
         /// Axle target pressures in psi, bound to the form. The read flow and the ERP fetch fill
-        /// them, and UpdateSensorsIDVehucule overwrites them from the form values. When writing,
+        /// them, and UpdateSensorsIDVehicule overwrites them from the form values. When writing,
         /// ProgramInPlacardPressures converts them to counts of 2 kPa.
         /// </summary>
         public int Pressure1
@@ -598,21 +598,21 @@ namespace TPMS.UI.ViewModels
             Pressions = new ObservableCollection<PressionWrapper>();
 
             // SetupCommand and UpdateCommand take the object array the view passes as parameter.
-            // UpdateSensorsIDVehucule reads sensor IDs at indexes 0 to 8, axle pressures at 9 to
+            // UpdateSensorsIDVehicule reads sensor IDs at indexes 0 to 8, axle pressures at 9 to
             // 11 and the spare pressure at 12. The view must therefore supply elements up to index
             // 11, plus index 12 when a spare is configured.
-            SetupCommand = new DelegateCommand<object[]>(PushDataToVehucule);
-            UpdateCommand = new DelegateCommand<object[]>(UpdateSensorsIDVehucule);
+            SetupCommand = new DelegateCommand<object[]>(PushDataToVehicule);
+            UpdateCommand = new DelegateCommand<object[]>(UpdateSensorsIDVehicule);
             TireTypeChange = new DelegateCommand(OpenUpdate);
             OpenUpdateArea = new DelegateCommand(OpenEditArea);
-            ReadParametersCommand = new DelegateCommand(ReadDataFromVehucule);
-            GetPresuresFromSAP = new DelegateCommand(GetUpdatePresuresFromSAP);
-            AddRomoveSpareTireCm = new DelegateCommand(AddRomoveSpareTire);
+            ReadParametersCommand = new DelegateCommand(ReadDataFromVehicule);
+            GetPresuresFromSAP = new DelegateCommand(GetUpdatePressuresFromSAP);
+            AddRomoveSpareTireCm = new DelegateCommand(AddRemoveSpareTire);
             WaitMessage = "";
             _lookupDataService = lookupDataService;
             ProgressPush = Visibility.Hidden;
             SetENLanguge = new DelegateCommand(ChangeLanguageEn);
-            SetFRLanguge = new DelegateCommand(ChangeLanguagefr);
+            SetFRLanguge = new DelegateCommand(ChangeLanguageFr);
             TxtSubmit = "Soumettre->ECU";
             TxtGet = "Lire les paramètres de ECU";
             TxtSpare = "Avec pneu de rechange";
@@ -631,7 +631,7 @@ namespace TPMS.UI.ViewModels
             LanguageItem = 0;
             ChangeViewText(0);
         }
-        private void ChangeLanguagefr()
+        private void ChangeLanguageFr()
         {
             LanguageItem = 1;
             ChangeViewText(1);
@@ -657,9 +657,9 @@ namespace TPMS.UI.ViewModels
         /// Runs the ERP fetch on a new foreground thread so the dispatcher stays free; the thread
         /// object is not kept anywhere.
         /// </summary>
-        private void GetUpdatePresuresFromSAP()
+        private void GetUpdatePressuresFromSAP()
         {
-            Thread myNewThread = new Thread(ThreadGetUpdatePresuresFromSAP);
+            Thread myNewThread = new Thread(ThreadGetUpdatePressuresFromSAP);
             myNewThread.Start();
         }
         /// <summary>
@@ -669,7 +669,7 @@ namespace TPMS.UI.ViewModels
         /// one pressure, in the order front, drive, tag, spare. A failure of the service or of the
         /// parsing is shown as a message box and hides the progress indicator.
         /// </summary>
-        private void ThreadGetUpdatePresuresFromSAP()
+        private void ThreadGetUpdatePressuresFromSAP()
         {
             try
             {
@@ -741,11 +741,11 @@ namespace TPMS.UI.ViewModels
             }
         }
         /// <summary>
-        /// Maps the checkbox to the spare panel. HaveSpareVisible is what UpdateSensorsIDVehucule
+        /// Maps the checkbox to the spare panel. HaveSpareVisible is what UpdateSensorsIDVehicule
         /// later reads to set NbRemplacement, so this command is how the checkbox affects what gets
         /// written.
         /// </summary>
-        private void AddRomoveSpareTire()
+        private void AddRemoveSpareTire()
         {
             if (HasSpareTire)
                 HaveSpareVisible = Visibility.Visible;
@@ -753,7 +753,7 @@ namespace TPMS.UI.ViewModels
                 HaveSpareVisible = Visibility.Hidden;
         }
         /// <summary>
-        /// Unlocks the form for editing; UpdateSensorsIDVehucule relocks it and shows the update
+        /// Unlocks the form for editing; UpdateSensorsIDVehicule relocks it and shows the update
         /// button again.
         /// </summary>
         private void OpenEditArea()
@@ -785,10 +785,10 @@ namespace TPMS.UI.ViewModels
         /// Disables the device buttons and starts the read flow on a thread stored in myNewThread,
         /// which that thread aborts when it finishes.
         /// </summary>
-        private void ReadDataFromVehucule()
+        private void ReadDataFromVehicule()
         {
             PushIsEnabled = false;
-            myNewThread = new Thread(ThreadGetDataFromVehucule);
+            myNewThread = new Thread(ThreadGetDataFromVehicule);
             myNewThread.Start();
         }
         /// <summary>
@@ -798,11 +798,11 @@ namespace TPMS.UI.ViewModels
         /// from being read in place of the next. On a failed connection the method re-enables the
         /// device buttons and returns before starting the poller.
         /// </summary>
-        private void ThreadGetDataFromVehucule()
+        private void ThreadGetDataFromVehicule()
         {
             #region Open connection
             PushIsEnabled = false;
-            // Connection arguments for the adapter. OpenConnetion uses the same array and
+            // Connection arguments for the adapter. OpenConnection uses the same array and
             // arguments, so both paths open the adapter identically.
             byte[] driverData = new byte[] { 0x01, 0xFF, 0xFF, 0xFF, 0xFF, 0x18, 0xDA, 0xF9, 0x33 };
             rp1210driver CANDriver = new rp1210driver();
@@ -830,10 +830,10 @@ namespace TPMS.UI.ViewModels
             PushIsEnabled = false;
 
             // Step 1 get VIN from Vehicule
-            string rawResponceVehVIN = GetVINFromVeh(CANDriver);
+            string rawResponseVehVIN = GetVINFromVeh(CANDriver);
             // The VIN comes back as ASCII and is trimmed before it is stored and shown.
-            Vehicule.Vin = rawResponceVehVIN.Trim();
-            VehiculeVin = rawResponceVehVIN.Trim();
+            Vehicule.Vin = rawResponseVehVIN.Trim();
+            VehiculeVin = rawResponseVehVIN.Trim();
             #endregion
             #region Copy Valves from Wrapper to Object
             // Rebuilds the screen from a plain copy of the current vehicle, copying only
@@ -1097,12 +1097,12 @@ namespace TPMS.UI.ViewModels
             {
                 ushort pDataLength_spare_ID_setup_status = 4;
                 byte[] pData_spare_ID_setup_status = new byte[pDataLengthReadID];
-                ISO15765Message pMsgRequestResponceStep3_spare_ID_setup_status = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength_spare_ID_setup_status, pData_spare_ID_setup_status);
+                ISO15765Message pMsgRequestResponseStep3_spare_ID_setup_status = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength_spare_ID_setup_status, pData_spare_ID_setup_status);
                 pData_spare_ID_setup_status[0] = BitConverter.GetBytes(3)[0];
                 pData_spare_ID_setup_status[1] = BitConverter.GetBytes(2285066)[2];
                 pData_spare_ID_setup_status[2] = BitConverter.GetBytes(2285066)[1];
                 pData_spare_ID_setup_status[3] = BitConverter.GetBytes(2285066)[0];
-                CANDriver.SendData(pMsgRequestResponceStep3_spare_ID_setup_status, 0, StaticVariables.NON_BLOCKING_IO);
+                CANDriver.SendData(pMsgRequestResponseStep3_spare_ID_setup_status, 0, StaticVariables.NON_BLOCKING_IO);
                 System.Threading.Thread.Sleep(1000);
                 byte[][] resultLogSpareID = CANDriver.resultLog;
                 byte[] spare_ID_setup_status_Current = new byte[4];
@@ -1171,10 +1171,10 @@ namespace TPMS.UI.ViewModels
         /// Shows the progress indicator at once, then runs the whole write sequence on a new thread
         /// with the view's parameter array.
         /// </summary>
-        private void PushDataToVehucule(object[] id_manufacturier)
+        private void PushDataToVehicule(object[] id_manufacturier)
         {
             ProgressPush = Visibility.Visible;
-            Thread myNewThread = new Thread(() => ThreadPushDataToVehucule(id_manufacturier));
+            Thread myNewThread = new Thread(() => ThreadPushDataToVehicule(id_manufacturier));
             myNewThread.Start();
         }
         /// <summary>
@@ -1184,18 +1184,18 @@ namespace TPMS.UI.ViewModels
         /// the poller and closes the connection if one was opened, resets the progress and is shown
         /// as a message box.
         /// </summary>
-        private void ThreadPushDataToVehucule(object[] id_manufacturier)
+        private void ThreadPushDataToVehicule(object[] id_manufacturier)
         {
             rp1210driver CANDriver = null;
             try
             {
                 // Runs first, so everything written below comes from Vehicule and the Pressure
                 // properties as the form holds them.
-                UpdateSensorsIDVehucule(id_manufacturier);
+                UpdateSensorsIDVehicule(id_manufacturier);
                 byte[] seed;
-                // OpenConnetion does not start DataPoller; it is started only after the connection
+                // OpenConnection does not start DataPoller; it is started only after the connection
                 // check.
-                CANDriver = OpenConnetion();
+                CANDriver = OpenConnection();
                 if (!CANDriver.CANConnected)
                 {
                     rp1210driver.IsOn = false;
@@ -1206,22 +1206,22 @@ namespace TPMS.UI.ViewModels
                 }
                 DataPoller.Start();
                 Step01(CANDriver, out seed);
-                string rawResponceVehVIN = GetVINFromVeh(CANDriver);
+                string rawResponseVehVIN = GetVINFromVeh(CANDriver);
 
                 // Vehicule.Vin is overwritten with the form's VIN before the comparison, and both
                 // sides are trimmed.
                 Vehicule.Vin = VehiculeVin;
-                if (Vehicule.Vin.Trim() != rawResponceVehVIN.Trim())
+                if (Vehicule.Vin.Trim() != rawResponseVehVIN.Trim())
                 {
                     // Because the first connection is closed before the dialog, the Yes branch
                     // opens a new connection, resets its index, starts a new poller and unlocks
                     // again before UpdateVIN.
                     DataPoller.Abort();
                     CANDriver.CANDisconnect();
-                    DialogResult dialogResult = System.Windows.Forms.MessageBox.Show((LanguageItem == 1 ? Properties.Resources.VINValidationMessage : Properties.Resources.VINValidationMessageEN) + rawResponceVehVIN, Properties.Resources.Alert, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+                    DialogResult dialogResult = System.Windows.Forms.MessageBox.Show((LanguageItem == 1 ? Properties.Resources.VINValidationMessage : Properties.Resources.VINValidationMessageEN) + rawResponseVehVIN, Properties.Resources.Alert, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        CANDriver = OpenConnetion();
+                        CANDriver = OpenConnection();
                         if (!CANDriver.CANConnected)
                         {
                             System.Windows.MessageBox.Show(Properties.Resources.VOCOM_NO_CONNECTED);
@@ -1309,7 +1309,7 @@ namespace TPMS.UI.ViewModels
                         DevConfig_1[11] = (byte)((Convert.ToInt64(Vehicule.Valves.ToList()[1].NoSerie)) & 0xFF);
                     }
                     // Single tires: the third slot is forced to 0xFFFFFFFF, whatever
-                    // UpdateSensorsIDVehucule stored in valve 2.
+                    // UpdateSensorsIDVehicule stored in valve 2.
                     if (IsSimpleTire)
                     {
                         DevConfig_1[12] = (byte)((defaultID >> 24) & 0xFF);
@@ -1526,7 +1526,7 @@ namespace TPMS.UI.ViewModels
         /// index, marks the new DataPoller as background and shows the connecting message. It
         /// neither checks CANConnected nor starts the poller; callers do both.
         /// </summary>
-        private rp1210driver OpenConnetion()
+        private rp1210driver OpenConnection()
         {
             byte[] driverData = new byte[] { 0x01, 0xFF, 0xFF, 0xFF, 0xFF, 0x18, 0xDA, 0xF9, 0x33 };
             rp1210driver CANDriver = new rp1210driver();
@@ -1878,21 +1878,21 @@ namespace TPMS.UI.ViewModels
             ushort pDataLength = 3;
             byte[] pData = new byte[pDataLength];
             pData = new byte[pDataLength];
-            ISO15765Message pMsgRequestResponceStep1 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
+            ISO15765Message pMsgRequestResponseStep1 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(4099)[1]; //Ext Diag Session Start Request
             pData[2] = BitConverter.GetBytes(4099)[0];
-            CANDriver.SendData(pMsgRequestResponceStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(4192)[1];
             pData[2] = BitConverter.GetBytes(4192)[0];
-            CANDriver.SendData(pMsgRequestResponceStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(9987)[1];
             pData[2] = BitConverter.GetBytes(9987)[0];
-            CANDriver.SendData(pMsgRequestResponceStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             byte[][] resultLog = CANDriver.resultLog;
 
@@ -1906,7 +1906,7 @@ namespace TPMS.UI.ViewModels
             ushort pDataLength1 = 7;
             byte[] pData1 = new byte[pDataLength1];
             pData = new byte[pDataLength1];
-            ISO15765Message pMsgRequestResponceStep12 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength1, pData1);
+            ISO15765Message pMsgRequestResponseStep12 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength1, pData1);
             pData1[0] = BitConverter.GetBytes(6)[0];
             pData1[1] = BitConverter.GetBytes(9988)[1]; //27 04= Security Access send key
             pData1[2] = BitConverter.GetBytes(9988)[0];
@@ -1916,7 +1916,7 @@ namespace TPMS.UI.ViewModels
             pData1[4] = freeBytes[2];
             pData1[5] = freeBytes[1];
             pData1[6] = freeBytes[0];
-            CANDriver.SendData(pMsgRequestResponceStep12, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgRequestResponseStep12, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
 
         }
@@ -2110,7 +2110,7 @@ namespace TPMS.UI.ViewModels
             // Layout table, one {axle code, sequence} pair per valve in the order valves are
             // added: two on axle 1, four on axle 2, two on axle 3, and axle 4 with sequence 90 for
             // the spare. That order is the sensor order used by the ID table and by
-            // UpdateSensorsIDVehucule.
+            // UpdateSensorsIDVehicule.
             int[][] arrnbTire8;
             if (vehicule.NbRemplacement == 1)
                 arrnbTire8 = new int[9][];
@@ -2159,9 +2159,9 @@ namespace TPMS.UI.ViewModels
                     if (vehicule.NbRemplacement > 0 && i == 7)
                     {
                         // Added right after the eighth valve, so the spare sits at index 8, where
-                        // ReadSpareTyreID, SpareTyreIDconfiguration and UpdateSensorsIDVehucule
+                        // ReadSpareTyreID, SpareTyreIDconfiguration and UpdateSensorsIDVehicule
                         // expect it.
-                        var titeSpare = new Pneu
+                        var tireSpare = new Pneu
                         {
                             IdCodeEssieu = "4", // only one remplacement axe 4
                             Sequence = 90, // Because this is the only position available for spare tire
@@ -2172,7 +2172,7 @@ namespace TPMS.UI.ViewModels
                             NoSerie = string.Empty,
                             UpdatedBy = WindowsIdentity.GetCurrent().Name,
                             UpdatedDate = DateTime.Now,
-                            Pneu = titeSpare
+                            Pneu = tireSpare
                         };
                         // Init spare valve LIST <Valve> LAYER
                         vehicule.Valves.Add(newSpareValve);
@@ -2184,7 +2184,7 @@ namespace TPMS.UI.ViewModels
             #region Init pression
 
             // Creates pressures in the order front, drive, tag and, with a spare, spare.
-            // InitializeVehicule reads them by position 0 to 3, and UpdateSensorsIDVehucule writes
+            // InitializeVehicule reads them by position 0 to 3, and UpdateSensorsIDVehicule writes
             // them back by the same positions.
             if (!vehicule.Pressions.Any())
             {
@@ -2540,7 +2540,7 @@ namespace TPMS.UI.ViewModels
         /// index 8. Pressures go to both the bound properties and the model's first three or four
         /// pressures.
         /// </summary>
-        private void UpdateSensorsIDVehucule(object[] ids)
+        private void UpdateSensorsIDVehicule(object[] ids)
         {
             WaitMessage = LanguageItem == 1 ? "Mettre à jour ... " : "Update ...";
             PushIsEnabled = true;
@@ -2562,7 +2562,7 @@ namespace TPMS.UI.ViewModels
             if (Vehicule.NbRemplacement > 0)
                 PressureSpare = Convert.ToInt32(ids[12]);
 
-            // Update Vehucle.Valuves
+            // Update Vehicule.Valves
             Vehicule.Valves.ToList()[0].NoSerie = ids[0].ToString();
             Vehicule.Valves.ToList()[1].NoSerie = ids[1].ToString();
             if (IsSimpleTire)

@@ -121,7 +121,7 @@ namespace TPMS.UI.Views
         }
 
 
-        private void CbLanguge_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        private void CbLanguage_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
           
         }

@@ -13,7 +13,7 @@ namespace TPMS.UI.Data.Repositories
         /// The pressures arrive as an untyped object array, so callers and implementers must agree
         /// on the element type.
         /// </summary>
-        bool UpdateSensorsIDAndPresures(VehiculeWrapper vehicule, Vehicule vehiculeObj, object[] pressures,bool hasSpareTire);
+        bool UpdateSensorsIDAndPressures(VehiculeWrapper vehicule, Vehicule vehiculeObj, object[] newData,bool hasSpareTire);
         bool PushDataToHistorique(int VehiculeId, string codeTransfert, string value);
 
     }

@@ -1,9 +1,9 @@
 /*
  * Persists a vehicle's wheel-sensor serial numbers and axle pressures through Entity Framework,
  * and appends transfer-history rows. GetByIdAsync reads through the context given to the
- * constructor. PushDataToHistorique and UpdateSensorsIDAndPresures each open and dispose their own
+ * constructor. PushDataToHistorique and UpdateSensorsIDAndPressures each open and dispose their own
  * TPMSDbContext, so entities they load are not tracked by that shared context.
- * UpdateSensorsIDAndPresures reads one flat newData array with fixed positions: 0–7 are
+ * UpdateSensorsIDAndPressures reads one flat newData array with fixed positions: 0–7 are
  * regular-wheel serial numbers, 8 is the spare, and 9–12 are the pressures for axle codes 1 to 4.
  * Its path splits on whether the wrapper already has valves: the first call creates valve and
  * pressure rows, and later calls overwrite them in place.
@@ -91,7 +91,7 @@ namespace TPMS.UI.Data.Repositories
         /// whether a spare valve and an axle-4 pressure are kept. It returns true on success and
         /// never returns false, because failures are rethrown.
         /// </summary>
-        public bool UpdateSensorsIDAndPresures(VehiculeWrapper vehicule, Vehicule vehiculeObj, object[] newData, bool hasSpareTire)
+        public bool UpdateSensorsIDAndPressures(VehiculeWrapper vehicule, Vehicule vehiculeObj, object[] newData, bool hasSpareTire)
         {
             try
             {
