@@ -821,15 +821,14 @@ namespace TPMS.UI.ViewModels
             DataPoller.IsBackground = true;
             DataPoller.Start();
 
-            // Step01
             byte[] seed;
             // Unlocks the unit before the reads; the seed it returns is not used afterwards in
             // this flow.
-            Step01(CANDriver, out seed);
+            UnlockUnit(CANDriver, out seed);
 
             PushIsEnabled = false;
 
-            // Step 1 get VIN from Vehicule
+            // Get VIN from Vehicule
             string rawResponseVehVIN = GetVINFromVeh(CANDriver);
             // The VIN comes back as ASCII and is trimmed before it is stored and shown.
             Vehicule.Vin = rawResponseVehVIN.Trim();
@@ -1097,12 +1096,12 @@ namespace TPMS.UI.ViewModels
             {
                 ushort pDataLength_spare_ID_setup_status = 4;
                 byte[] pData_spare_ID_setup_status = new byte[pDataLengthReadID];
-                ISO15765Message pMsgRequestResponseStep3_spare_ID_setup_status = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength_spare_ID_setup_status, pData_spare_ID_setup_status);
+                ISO15765Message pMsgRequest_spare_ID_setup_status = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength_spare_ID_setup_status, pData_spare_ID_setup_status);
                 pData_spare_ID_setup_status[0] = BitConverter.GetBytes(3)[0];
                 pData_spare_ID_setup_status[1] = BitConverter.GetBytes(2285066)[2];
                 pData_spare_ID_setup_status[2] = BitConverter.GetBytes(2285066)[1];
                 pData_spare_ID_setup_status[3] = BitConverter.GetBytes(2285066)[0];
-                CANDriver.SendData(pMsgRequestResponseStep3_spare_ID_setup_status, 0, StaticVariables.NON_BLOCKING_IO);
+                CANDriver.SendData(pMsgRequest_spare_ID_setup_status, 0, StaticVariables.NON_BLOCKING_IO);
                 System.Threading.Thread.Sleep(1000);
                 byte[][] resultLogSpareID = CANDriver.resultLog;
                 byte[] spare_ID_setup_status_Current = new byte[4];
@@ -1205,7 +1204,7 @@ namespace TPMS.UI.ViewModels
                     return;
                 }
                 DataPoller.Start();
-                Step01(CANDriver, out seed);
+                UnlockUnit(CANDriver, out seed);
                 string rawResponseVehVIN = GetVINFromVeh(CANDriver);
 
                 // Vehicule.Vin is overwritten with the form's VIN before the comparison, and both
@@ -1234,10 +1233,8 @@ namespace TPMS.UI.ViewModels
                         DataPoller.IsBackground = true;
                         DataPoller.Start();
 
-                        // Step01
-                        Step01(CANDriver, out seed);
+                        UnlockUnit(CANDriver, out seed);
 
-                        // Step Change VIN
                         UpdateVIN(CANDriver);
                     }
                     else
@@ -1484,7 +1481,7 @@ namespace TPMS.UI.ViewModels
                 {
                     System.Windows.MessageBox.Show("La vérification du transfert des ID a échouée. Veuillez lire les données de véhicule pour vérifier son exactitude!");
                 }
-                // SpareTyreconfiguration repeats the Step01 unlock before writing the flag. The
+                // SpareTyreconfiguration repeats UnlockUnit before writing the flag. The
                 // spare ID then follows, using the same placeholder cursor.
                 SpareTyreconfiguration(CANDriver, out seed, Vehicule.NbRemplacement);
 
@@ -1720,13 +1717,13 @@ namespace TPMS.UI.ViewModels
             SendDataStatus = 85;
         }
         /// <summary>
-        /// Repeats the Step01 unlock, then writes the spare flag as a 6-byte payload whose byte 0
+        /// Repeats UnlockUnit, then writes the spare flag as a 6-byte payload whose byte 0
         /// is 5. Its last two bytes are both 1 when spare is above zero and both 0 otherwise. It
         /// waits only 20 ms and reads no reply.
         /// </summary>
         private void SpareTyreconfiguration(rp1210driver CANDriver, out byte[] seed, int spare)
         {
-            Step01(CANDriver, out seed);
+            UnlockUnit(CANDriver, out seed);
 
             // DE09 Spare Tire
             // 1 - if yes
@@ -1873,26 +1870,26 @@ namespace TPMS.UI.ViewModels
         /// little-endian UInt32 to the key routine, and the key is sent in a 7-byte message, most
         /// significant byte first. No reply to the key is checked.
         /// </summary>
-        private void Step01(rp1210driver CANDriver, out byte[] seed)
+        private void UnlockUnit(rp1210driver CANDriver, out byte[] seed)
         {
             ushort pDataLength = 3;
             byte[] pData = new byte[pDataLength];
             pData = new byte[pDataLength];
-            ISO15765Message pMsgRequestResponseStep1 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
+            ISO15765Message pMsgSessionAndSeed = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(4099)[1]; //Ext Diag Session Start Request
             pData[2] = BitConverter.GetBytes(4099)[0];
-            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgSessionAndSeed, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(4192)[1];
             pData[2] = BitConverter.GetBytes(4192)[0];
-            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgSessionAndSeed, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(9987)[1];
             pData[2] = BitConverter.GetBytes(9987)[0];
-            CANDriver.SendData(pMsgRequestResponseStep1, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgSessionAndSeed, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
             byte[][] resultLog = CANDriver.resultLog;
 
@@ -1906,7 +1903,7 @@ namespace TPMS.UI.ViewModels
             ushort pDataLength1 = 7;
             byte[] pData1 = new byte[pDataLength1];
             pData = new byte[pDataLength1];
-            ISO15765Message pMsgRequestResponseStep12 = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength1, pData1);
+            ISO15765Message pMsgSendKey = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength1, pData1);
             pData1[0] = BitConverter.GetBytes(6)[0];
             pData1[1] = BitConverter.GetBytes(9988)[1]; //27 04= Security Access send key
             pData1[2] = BitConverter.GetBytes(9988)[0];
@@ -1916,7 +1913,7 @@ namespace TPMS.UI.ViewModels
             pData1[4] = freeBytes[2];
             pData1[5] = freeBytes[1];
             pData1[6] = freeBytes[0];
-            CANDriver.SendData(pMsgRequestResponseStep12, 0, StaticVariables.NON_BLOCKING_IO);
+            CANDriver.SendData(pMsgSendKey, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(20);
 
         }
