@@ -71,7 +71,7 @@ namespace TPMS.UI.ViewModels
 
             // The handler calls Work directly, so the web service call runs on the calling thread
             // until it returns.
-            SAPOpenDetailViewCommand = new DelegateCommand<object>(SAPOnOpenDetailViewExecuteAsync);
+            SAPOpenDetailViewCommand = new DelegateCommand<object>(SAPOnOpenDetailViewExecute);
           
             _tpmsRepository = tpmsRepository;
         }
@@ -175,7 +175,7 @@ namespace TPMS.UI.ViewModels
         }
         #endregion Private Members
 
-        private void SAPOnOpenDetailViewExecuteAsync(object code_vehicule)
+        private void SAPOnOpenDetailViewExecute(object code_vehicule)
         {
             Work(code_vehicule);
         }

@@ -52,20 +52,20 @@ namespace TPMS.UI.ViewModels
         private PressionWrapper _pressionSpare;
         private bool _hasChanges;
         private bool _textEnabled;
-        private bool _SaveIsEnabled;
+        private bool _PushIsEnabled;
         private bool _HasSpareTire;
         /// <summary>
-        /// Bound enable flag for the device buttons, stored in _SaveIsEnabled. The read flow clears
+        /// Bound enable flag for the device buttons, stored in _PushIsEnabled. The read flow clears
         /// it while its thread runs and sets it back at the end, or at once when the adapter does
         /// not connect. InitializeVehicule clears it and then sets it again once the screen is
         /// reset.
         /// </summary>
         public bool PushIsEnabled
         {
-            get { return this._SaveIsEnabled; }
+            get { return this._PushIsEnabled; }
             set
             {
-                this._SaveIsEnabled = value;
+                this._PushIsEnabled = value;
                 OnPropertyChanged("PushIsEnabled");
             }
         }
@@ -930,17 +930,17 @@ namespace TPMS.UI.ViewModels
             // ReadPlacardvalues only sends the request and waits. The reply is pulled from the log
             // here into a 10-byte buffer that is also used further down for the spare.
             ReadPlacardvalues(CANDriver);
-            byte[] seed_DE08_DE08;
-            byte[] DA03 = new byte[10];
+            byte[] placardValues;
+            byte[] placardDefault = new byte[10];
             byte[][] resultLogPLAC_Front = CANDriver.resultLog;
-            seed_DE08_DE08 = GetReturnValueFromLog(resultLogPLAC_Front, DA03);
+            placardValues = GetReturnValueFromLog(resultLogPLAC_Front, placardDefault);
             // Each axle value is two reply bytes combined by Tools.CombineByte, multiplied by 2 to
             // get kPa, divided by 6.894757293168361 kPa per psi, and rounded. A raw 345 gives 690
             // kPa, about 100.07 psi, so 100. Reply bytes 6 and 7 are not used, and bytes 8 and 9
             // hold the spare.
-            Pressure1 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(seed_DE08_DE08[0], seed_DE08_DE08[1]))) * 2 / 6.894757293168361));
-            Pressure2 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(seed_DE08_DE08[2], seed_DE08_DE08[3]))) * 2 / 6.894757293168361));
-            Pressure3 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(seed_DE08_DE08[4], seed_DE08_DE08[5]))) * 2 / 6.894757293168361));
+            Pressure1 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[0], placardValues[1]))) * 2 / 6.894757293168361));
+            Pressure2 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[2], placardValues[3]))) * 2 / 6.894757293168361));
+            Pressure3 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[4], placardValues[5]))) * 2 / 6.894757293168361));
             #endregion
 
             #region Read if spare tire pressure is displayed
@@ -967,7 +967,7 @@ namespace TPMS.UI.ViewModels
             // shown; otherwise PressureSpare keeps its earlier value.
             if (HaveSpareVisible == Visibility.Visible)
             {
-                PressureSpare = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(seed_DE08_DE08[8], seed_DE08_DE08[9]))) * 2 / 6.894757293168361));
+                PressureSpare = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[8], placardValues[9]))) * 2 / 6.894757293168361));
             }
             #region Read Battery Level
             // Read battery level
@@ -1170,10 +1170,10 @@ namespace TPMS.UI.ViewModels
         /// Shows the progress indicator at once, then runs the whole write sequence on a new thread
         /// with the view's parameter array.
         /// </summary>
-        private void PushDataToVehicule(object[] id_manufacturier)
+        private void PushDataToVehicule(object[] ids)
         {
             ProgressPush = Visibility.Visible;
-            Thread myNewThread = new Thread(() => ThreadPushDataToVehicule(id_manufacturier));
+            Thread myNewThread = new Thread(() => ThreadPushDataToVehicule(ids));
             myNewThread.Start();
         }
         /// <summary>
@@ -1183,14 +1183,14 @@ namespace TPMS.UI.ViewModels
         /// the poller and closes the connection if one was opened, resets the progress and is shown
         /// as a message box.
         /// </summary>
-        private void ThreadPushDataToVehicule(object[] id_manufacturier)
+        private void ThreadPushDataToVehicule(object[] ids)
         {
             rp1210driver CANDriver = null;
             try
             {
                 // Runs first, so everything written below comes from Vehicule and the Pressure
                 // properties as the form holds them.
-                UpdateSensorsIDVehicule(id_manufacturier);
+                UpdateSensorsIDVehicule(ids);
                 byte[] seed;
                 // OpenConnection does not start DataPoller; it is started only after the connection
                 // check.
@@ -1475,9 +1475,9 @@ namespace TPMS.UI.ViewModels
                 // settings.
                 CANDriver.SendBigData(pLCV_RC_Config, 0, StaticVariables.NON_BLOCKING_IO);
                 System.Threading.Thread.Sleep(2000);
-                byte[] seed_config_axes = new byte[4];
-                byte[] seed_DE09_DE09 = GetReturnValueFromLog(CANDriver.resultLog, seed_config_axes);
-                if (BitConverter.ToInt32(seed_DE09_DE09, 0) != 0x01010101)
+                byte[] configDefault = new byte[4];
+                byte[] configReply = GetReturnValueFromLog(CANDriver.resultLog, configDefault);
+                if (BitConverter.ToInt32(configReply, 0) != 0x01010101)
                 {
                     System.Windows.MessageBox.Show("La vérification du transfert des ID a échouée. Veuillez lire les données de véhicule pour vérifier son exactitude!");
                 }
@@ -1656,11 +1656,11 @@ namespace TPMS.UI.ViewModels
 
             CANDriver.SendData(pMsgF3DE05, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(2000);
-            byte[] seed_DE05 = new byte[4];
-            byte[] des_seed1 = GetReturnValueFromLog(CANDriver.resultLog, seed_DE05);
+            byte[] pressuresDefault = new byte[4];
+            byte[] pressuresReply = GetReturnValueFromLog(CANDriver.resultLog, pressuresDefault);
             // Success is the 02 02 02 02 marker that GetReturnValueFromLog returns for a 6E-DE-08
             // frame; any other value only shows a warning.
-            if (BitConverter.ToInt32(des_seed1, 0) != 0x02020202)
+            if (BitConverter.ToInt32(pressuresReply, 0) != 0x02020202)
                 System.Windows.MessageBox.Show("Valeurs de pression non acceptées!");
             SendDataStatus = 90;
         }
@@ -1707,9 +1707,9 @@ namespace TPMS.UI.ViewModels
             }
             CANDriver.SendData(pMsgSpareIDconfiguration, 0, StaticVariables.NON_BLOCKING_IO);
             System.Threading.Thread.Sleep(1000);
-            byte[] seed_DE09_DE09 = new byte[4];
-            byte[] des_seed1 = GetReturnValueFromLog(CANDriver.resultLog, seed_DE09_DE09);
-            if (BitConverter.ToInt32(des_seed1, 0) != 0x03030303)
+            byte[] spareIdDefault = new byte[4];
+            byte[] spareIdReply = GetReturnValueFromLog(CANDriver.resultLog, spareIdDefault);
+            if (BitConverter.ToInt32(spareIdReply, 0) != 0x03030303)
             {
                 System.Windows.MessageBox.Show("ID du pneu de rechange non accepté!");
             }

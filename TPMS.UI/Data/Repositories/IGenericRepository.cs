@@ -15,7 +15,7 @@ namespace TPMS.UI.Data.Repositories
         T GetById(int id);
         Task SaveAsync();
         bool HasChanges();
-        void Add(T vehicule);
+        void Add(T model);
         void Remove(T model);
     }
 }
