@@ -16,7 +16,7 @@ namespace TPMS.Model
         [Key]
         public int Id { get; set; }
 
-        [System.ComponentModel.DataAnnotations.Required()]
+        [Required]
         [StringLength(6)]
         public string CodeVehicule { get; set; }
 

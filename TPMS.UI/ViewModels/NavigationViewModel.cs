@@ -16,7 +16,6 @@ using System.Collections.ObjectModel;
 using TPMS.UI.Wrapper;
 using TPMS.UI.Events;
 using TPMS.UI.Data.Repositories;
-using self = System.Environment;
 using TPMS.UI.SapSOAP;
 using TPMS.Model;
 using System.Data;
@@ -238,7 +237,6 @@ namespace TPMS.UI.ViewModels
             }
         }
 
-        private System.Threading.Thread t = null;
         #region Properties
 
         /// <summary>

@@ -678,12 +678,10 @@ namespace TPMS.UI.ViewModels
                 SendDataStatus = 10;
                 SapClient sap = new SapClient("SapTPMSSoap");
                 System.Data.DataTable dt = sap.getVehicleInfosSAP(Vehicule.CodeVehicule);
-                string UserName = WindowsIdentity.GetCurrent().Name;
 
                 // Only the first returned row is used; an empty result table makes this indexer
                 // throw into the catch below.
                 DataRow dr = dt.Rows[0];
-                string xml = dr["TPMSTEXT"].ToString();
                 DataTableCollection datatable_result = Tools.StringToDataTableCollection(dr["TPMSTEXT"].ToString());
                 SendDataStatus = 50;
                 // READ PRESSIONS FRONT,DRIVE, TAG, SPARE
@@ -938,9 +936,9 @@ namespace TPMS.UI.ViewModels
             // get kPa, divided by 6.894757293168361 kPa per psi, and rounded. A raw 345 gives 690
             // kPa, about 100.07 psi, so 100. Reply bytes 6 and 7 are not used, and bytes 8 and 9
             // hold the spare.
-            Pressure1 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[0], placardValues[1]))) * 2 / 6.894757293168361));
-            Pressure2 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[2], placardValues[3]))) * 2 / 6.894757293168361));
-            Pressure3 = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[4], placardValues[5]))) * 2 / 6.894757293168361));
+            Pressure1 = Convert.ToInt32(Math.Round(Tools.CombineByte(placardValues[0], placardValues[1]) * 2 / 6.894757293168361));
+            Pressure2 = Convert.ToInt32(Math.Round(Tools.CombineByte(placardValues[2], placardValues[3]) * 2 / 6.894757293168361));
+            Pressure3 = Convert.ToInt32(Math.Round(Tools.CombineByte(placardValues[4], placardValues[5]) * 2 / 6.894757293168361));
             #endregion
 
             #region Read if spare tire pressure is displayed
@@ -967,7 +965,7 @@ namespace TPMS.UI.ViewModels
             // shown; otherwise PressureSpare keeps its earlier value.
             if (HaveSpareVisible == Visibility.Visible)
             {
-                PressureSpare = Convert.ToInt32(Math.Round((Convert.ToInt32(Tools.CombineByte(placardValues[8], placardValues[9]))) * 2 / 6.894757293168361));
+                PressureSpare = Convert.ToInt32(Math.Round(Tools.CombineByte(placardValues[8], placardValues[9]) * 2 / 6.894757293168361));
             }
             #region Read Battery Level
             // Read battery level
@@ -1143,7 +1141,7 @@ namespace TPMS.UI.ViewModels
                             List<int> ls = Tools.IndexOfSequence(frame, pattern, 0);
                             int iei = 0;
                             WU_ID_Location_Current = new byte[56];
-                            for (int i = (3); i <= 0x3a; i++)
+                            for (int i = 3; i <= 0x3a; i++)
                             {
                                 WU_ID_Location_Current[iei] = frame[ls[0] + i];
                                 iei++;
@@ -1543,7 +1541,6 @@ namespace TPMS.UI.ViewModels
         {
             ushort pDataLength = 4;
             byte[] pData = new byte[pDataLength];
-            pData = new byte[pDataLength];
             ISO15765Message pMsgRequestVINNumber = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
             pData[0] = BitConverter.GetBytes(3)[0];
             pData[1] = BitConverter.GetBytes(2290064)[2];
@@ -1563,7 +1560,7 @@ namespace TPMS.UI.ViewModels
         /// </summary>
         private void PushDataToHistorique(string codeTransfert, string value)
         {
-            bool ok = _tpmsRepository.PushDataToHistorique(Vehicule.Id, codeTransfert, value);
+            _tpmsRepository.PushDataToHistorique(Vehicule.Id, codeTransfert, value);
         }
         /// <summary>
         /// Writes VehiculeVin into the unit using a 21-byte payload. Byte 0 becomes 20, the count
@@ -1579,8 +1576,7 @@ namespace TPMS.UI.ViewModels
             // its zero. A VIN shorter than 17 characters leaves that padding in place.
             for (int i = 0; i < UpdtVIN.Length - 1; i++)
                 UpdtVIN[i] = 0xFF;
-            byte[] bufVIN = new byte[17];
-            bufVIN = Encoding.ASCII.GetBytes(VehiculeVin.Trim());
+            byte[] bufVIN = Encoding.ASCII.GetBytes(VehiculeVin.Trim());
             ISO15765Message pMsgUpdtVIN = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLengthUpdtVIN, UpdtVIN);
             UpdtVIN[0] = BitConverter.GetBytes(20)[0];
             UpdtVIN[1] = BitConverter.GetBytes(3076496)[2];
@@ -1874,7 +1870,6 @@ namespace TPMS.UI.ViewModels
         {
             ushort pDataLength = 3;
             byte[] pData = new byte[pDataLength];
-            pData = new byte[pDataLength];
             ISO15765Message pMsgSessionAndSeed = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength, pData);
             pData[0] = BitConverter.GetBytes(2)[0];
             pData[1] = BitConverter.GetBytes(4099)[1]; //Ext Diag Session Start Request
@@ -1902,7 +1897,6 @@ namespace TPMS.UI.ViewModels
 
             ushort pDataLength1 = 7;
             byte[] pData1 = new byte[pDataLength1];
-            pData = new byte[pDataLength1];
             ISO15765Message pMsgSendKey = new ISO15765Message(0x0, 0x01, RequestCanId, pDataLength1, pData1);
             pData1[0] = BitConverter.GetBytes(6)[0];
             pData1[1] = BitConverter.GetBytes(9988)[1]; //27 04= Security Access send key
@@ -2495,7 +2489,7 @@ namespace TPMS.UI.ViewModels
             PushIsEnabled = false;
             vehiculeObj = vehicule;
             Vehicule = new VehiculeWrapper(vehicule);
-            IsSimpleTire = Vehicule.NbPneu == 6 ? true : false;
+            IsSimpleTire = Vehicule.NbPneu == 6;
             if (IsSimpleTire)
             { 
                 Tire4Visible = Visibility.Hidden;
@@ -2548,9 +2542,9 @@ namespace TPMS.UI.ViewModels
             else
                 Vehicule.NbRemplacement = 0;
             if (IsSimpleTire)
-                Vehicule.NbPneu = Convert.ToInt16(6);
+                Vehicule.NbPneu = 6;
             else
-                Vehicule.NbPneu = Convert.ToInt16(8);
+                Vehicule.NbPneu = 8;
             // Pressures are parsed with Convert.ToInt32, so a non-numeric entry throws before any
             // ID is stored.
             Pressure1 = Convert.ToInt32(ids[9]);

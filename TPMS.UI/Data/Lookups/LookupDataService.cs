@@ -34,7 +34,7 @@ namespace TPMS.UI.Data.Lookups
         {
             using (var ctx = _contextFactory())
             {
-                Pneu pneu = ctx.Pneus.Where(e => e.IdCodeEssieu == "4" && e.IdCodeEssieu == "4" && e.Sequence == 90 && e.NbRemplacement == 1).FirstOrDefault();
+                Pneu pneu = ctx.Pneus.Where(e => e.IdCodeEssieu == "4" && e.Sequence == 90 && e.NbRemplacement == 1).FirstOrDefault();
                 Valve spareValve = new Valve
                 {
                     NoSerie = "",
@@ -59,8 +59,8 @@ namespace TPMS.UI.Data.Lookups
                             .Include("Valves.Pneu")
                             .Include(a => a.TransferHistories)
                             .Include("TransferHistories.CodeTransfert")
-                            .Include(a => a.Pressions).Select(e => e).ToList();
-                return v; ;
+                            .Include(a => a.Pressions).ToList();
+                return v;
             }
         }
 

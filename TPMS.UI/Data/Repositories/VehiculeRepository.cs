@@ -315,7 +315,7 @@ namespace TPMS.UI.Data.Repositories
 
                         // The spare flag is stored as 1 or 0 from hasSpareTire; turning it off
                         // does not remove an existing ninth valve.
-                        v.NbRemplacement = (hasSpareTire == true) ? Convert.ToInt16(1) : Convert.ToInt16(0);
+                        v.NbRemplacement = hasSpareTire ? (short)1 : (short)0;
                         // existing data Update the values
                         i = 0;
                         // Serials are assigned by position in the valve collection in the order
@@ -371,7 +371,7 @@ namespace TPMS.UI.Data.Repositories
                                 TypeEssieuId = 3
                             };
                             v.Pressions.Add(p3);
-                            if (v.NbRemplacement != 0 | hasSpareTire == true)
+                            if (v.NbRemplacement != 0 | hasSpareTire)
                             {
                                 Pression p4 = new Pression()
                                 {
