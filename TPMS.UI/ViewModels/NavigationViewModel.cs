@@ -143,9 +143,10 @@ namespace TPMS.UI.ViewModels
             // The stored Id used for the pressures and for the list entry comes from the returned
             // object, not from the local vehicule.
             Vehicule savedVehicule = _lookupDataService.SaveVehicule(vehicule);
-            // The repository receives both the wrapped unsaved vehicle and the save result, and it
-            // is called even when the save returned null.
-            _tpmsRepository.UpdateSensorsIDAndPressures(new VehiculeWrapper(vehicule), savedVehicule, null, false);
+            // The repository receives both the wrapped unsaved vehicle and the save result; it is
+            // not called when the save returned null.
+            if (savedVehicule != null)
+                _tpmsRepository.UpdateSensorsIDAndPressures(new VehiculeWrapper(vehicule), savedVehicule, null, false);
 
             // Pressures are stored only when the vehicle was saved and more than three tables came
             // back. Tables after the fourth are ignored.
